@@ -1,0 +1,48 @@
+#:package xunit.v3@3.2.2
+#:project ../src/Flipping.csproj
+using Timberborn.BlockSystem;
+using Timberborn.Coordinates;
+using Timberborn.Flipping;
+using Timberborn.TemplateSystem;
+using UnityEngine;
+using Xunit;
+
+public class FlippingTests {
+    [Fact]
+    public void DecoratesOnlyEntitiesWithAModelProvider() {
+        var withoutModels = new GameObject();
+        var withModels = new GameObject();
+        withModels.AddComponent<BuildingModels>();
+        TemplateModule.Decorate(withoutModels, "MapEditor");
+        TemplateModule.Decorate(withModels, "MapEditor");
+        Assert.Empty(withoutModels.Components.OfType<ModelFlipper>());
+        Assert.Single(withModels.Components.OfType<ModelFlipper>());
+    }
+
+    [Fact]
+    public void FlipsPreviewsAndInitializedEntitiesFromTheCapturedPosition() {
+        var start = new Vector3(0.5f, 0f, 1f);
+        var model = new GameObject { transform = { localPosition = start } };
+        var entity = new GameObject();
+        var blockObject = entity.AddComponent<BlockObject>();
+        blockObject.Blocks.Size = new Vector3Int(3, 1, 1);
+        blockObject.FlipMode = FlipMode.Flipped;
+        entity.AddComponent<BuildingModels>().Models.Add(model);
+        TemplateModule.Decorate(entity, "Game");
+        var flipper = entity.Components.OfType<ModelFlipper>().Single();
+        (Vector3, Vector3) Placed() => (model.transform.localScale, model.transform.localPosition);
+
+        flipper.OnPostTransformChanged();
+        Assert.Equal((Vector3.one, start), Placed());
+
+        blockObject.IsPreview = true;
+        flipper.OnPostTransformChanged();
+        flipper.OnPostTransformChanged();
+        Assert.Equal((new Vector3(-1f, 1f, 1f), new Vector3(2.5f, 0f, 1f)), Placed());
+
+        blockObject.IsPreview = false;
+        blockObject.FlipMode = default;
+        flipper.InitializeEntity();
+        Assert.Equal((Vector3.one, start), Placed());
+    }
+}
