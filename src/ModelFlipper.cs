@@ -40,22 +40,22 @@ namespace Timberborn.Flipping {
             // mirrored too.
             if (_isInitialized || _blockObject.IsPreview) {
                 foreach (var flippableModel in _flippableModels) {
-                    UpdateFlipping(flippableModel.Model, flippableModel.DefaultPosition);
+                    UpdateFlipping(flippableModel.Model, flippableModel.DefaultPosition, flippableModel.DefaultScale);
                 }
             }
         }
 
-        void UpdateFlipping(GameObject root, Vector3 defaultPosition) {
+        void UpdateFlipping(GameObject root, Vector3 defaultPosition, Vector3 defaultScale) {
             if (_blockObject.FlipMode.IsFlipped) {
-                Flip(root, defaultPosition);
+                Flip(root, defaultPosition, defaultScale);
             } else {
-                Unflip(root, defaultPosition);
+                Unflip(root, defaultPosition, defaultScale);
             }
         }
 
-        void Flip(GameObject root, Vector3 defaultPosition) {
-            // Negative x scale mirrors the model; Unflip resets scale to one.
-            root.transform.localScale = new Vector3(-1f, 1f, 1f);
+        void Flip(GameObject root, Vector3 defaultPosition, Vector3 defaultScale) {
+            // Negative x scale mirrors the model; Unflip restores the captured scale.
+            root.transform.localScale = defaultScale with { x = -defaultScale.x };
             var gridLocation = CoordinateSystem.WorldToGrid(defaultPosition);
             // Position is mirrored across the footprint width, starting from the captured position
             // rather than the current one, so repeated calls never accumulate.
@@ -63,18 +63,20 @@ namespace Timberborn.Flipping {
             root.transform.localPosition = CoordinateSystem.GridToWorld(flippedGridLocation);
         }
 
-        static void Unflip(GameObject root, Vector3 defaultPosition) {
-            root.transform.localScale = Vector3.one;
+        static void Unflip(GameObject root, Vector3 defaultPosition, Vector3 defaultScale) {
+            root.transform.localScale = defaultScale;
             root.transform.localPosition = defaultPosition;
         }
 
         readonly struct FlippableModel {
             public Vector3 DefaultPosition { get; }
+            public Vector3 DefaultScale { get; }
             public GameObject Model { get; }
 
             public FlippableModel(GameObject model) {
                 Model = model;
                 DefaultPosition = model.transform.localPosition;
+                DefaultScale = model.transform.localScale;
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stand-ins for the engine, container and game that load this component: only what it calls.
+// Stand-ins for the engine, container and game that load this component.
 using System.Reflection;
 using Bindito.Core;
 using Timberborn.BaseComponentSystem;
@@ -46,8 +46,7 @@ namespace Bindito.Core {
 
         public static IEnumerable<T> GetInstances<T>(string context) {
             return typeof(Configurator).Assembly.GetTypes()
-                .Where(type => type.IsSubclassOf(typeof(Configurator))
-                               && type.GetCustomAttributes<ContextAttribute>().Any(attribute => attribute.Name == context))
+                .Where(type => type.GetCustomAttributes<ContextAttribute>().Any(attribute => attribute.Name == context))
                 .SelectMany(type => {
                     var configurator = (Configurator) Activator.CreateInstance(type, true);
                     configurator.Configure();
@@ -103,13 +102,13 @@ namespace Timberborn.BlockSystem {
     }
 
     public class Blocks {
-        public Vector3Int Size { get; set; }
+        public Vector3Int Size;
     }
 
     public class BlockObject : BaseComponent {
-        public Blocks Blocks { get; } = new();
-        public bool IsPreview { get; set; }
-        public FlipMode FlipMode { get; set; }
+        public readonly Blocks Blocks = new();
+        public bool IsPreview;
+        public FlipMode FlipMode;
     }
 
     public class BuildingModels : BaseComponent, IFlippableModelProvider {
@@ -120,8 +119,8 @@ namespace Timberborn.BlockSystem {
 }
 
 namespace Timberborn.TemplateSystem {
-    public class TemplateModule(List<Action<GameObject>> decorators) {
-        readonly List<Action<GameObject>> _decorators = decorators;
+    public class TemplateModule {
+        readonly List<Action<GameObject>> _decorators = new();
 
         public static void Decorate(GameObject entity, string context) {
             foreach (var templateModule in Configurator.GetInstances<TemplateModule>(context)) {
@@ -130,17 +129,17 @@ namespace Timberborn.TemplateSystem {
         }
 
         public class Builder {
-            readonly List<Action<GameObject>> _decorators = new();
+            readonly TemplateModule _templateModule = new();
 
             public void AddDecorator<TSubject, TDecorator>() where TDecorator : BaseComponent, new() {
-                _decorators.Add(entity => {
+                _templateModule._decorators.Add(entity => {
                     if (entity.Components.OfType<TSubject>().Any()) {
                         entity.AddComponent<TDecorator>();
                     }
                 });
             }
 
-            public TemplateModule Build() => new(_decorators);
+            public TemplateModule Build() => _templateModule;
         }
     }
 }

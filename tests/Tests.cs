@@ -10,19 +10,19 @@ using Xunit;
 public class FlippingTests {
     [Fact]
     public void DecoratesOnlyEntitiesWithAModelProvider() {
-        var withoutModels = new GameObject();
-        var withModels = new GameObject();
-        withModels.AddComponent<BuildingModels>();
-        TemplateModule.Decorate(withoutModels, "MapEditor");
-        TemplateModule.Decorate(withModels, "MapEditor");
-        Assert.Empty(withoutModels.Components.OfType<ModelFlipper>());
-        Assert.Single(withModels.Components.OfType<ModelFlipper>());
+        var entity = new GameObject();
+        TemplateModule.Decorate(entity, "MapEditor");
+        Assert.Empty(entity.Components.OfType<ModelFlipper>());
+        entity.AddComponent<BuildingModels>();
+        TemplateModule.Decorate(entity, "MapEditor");
+        Assert.Single(entity.Components.OfType<ModelFlipper>());
     }
 
     [Fact]
     public void FlipsPreviewsAndInitializedEntitiesFromTheCapturedPosition() {
         var start = new Vector3(0.5f, 0f, 1f);
-        var model = new GameObject { transform = { localPosition = start } };
+        var scale = new Vector3(2f, 1f, 1f);
+        var model = new GameObject { transform = { localPosition = start, localScale = scale } };
         var entity = new GameObject();
         var blockObject = entity.AddComponent<BlockObject>();
         blockObject.Blocks.Size = new Vector3Int(3, 1, 1);
@@ -33,16 +33,16 @@ public class FlippingTests {
         (Vector3, Vector3) Placed() => (model.transform.localScale, model.transform.localPosition);
 
         flipper.OnPostTransformChanged();
-        Assert.Equal((Vector3.one, start), Placed());
+        Assert.Equal((scale, start), Placed());
 
         blockObject.IsPreview = true;
         flipper.OnPostTransformChanged();
         flipper.OnPostTransformChanged();
-        Assert.Equal((new Vector3(-1f, 1f, 1f), new Vector3(2.5f, 0f, 1f)), Placed());
+        Assert.Equal((new Vector3(-2f, 1f, 1f), new Vector3(2.5f, 0f, 1f)), Placed());
 
         blockObject.IsPreview = false;
         blockObject.FlipMode = default;
         flipper.InitializeEntity();
-        Assert.Equal((Vector3.one, start), Placed());
+        Assert.Equal((scale, start), Placed());
     }
 }
